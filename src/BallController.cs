@@ -80,9 +80,8 @@ public class BallController : MonoBehaviour
       ball.ToStartPos();
       ball.gameObject.SetActive(false);
       slider.gameObject.SetActive(true);
-      // This ends in Disable, not Stable, so neither Update branch nor Click acts until state is
-      // set back to Stable.
-      state = State.Disable;
+      // Back to Stable, so the next tap launches again.
+      state = State.Stable;
       win.transform.parent.gameObject.SetActive(false);
       disT.transform.parent.gameObject.SetActive(false);
     }

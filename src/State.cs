@@ -3,7 +3,7 @@
 /// </summary>
 public enum State
 {
-    Disable = 0,
+    Stable = 0,
     Moveble = 1,
     Stoped = 2,
 }
