@@ -48,6 +48,7 @@ public class UpgradeButton : MonoBehaviour
 
     void ShowAd()
     {
+        Adsetus.ShowAd();
     }
 
     private void Update()
