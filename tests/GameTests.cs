@@ -24,7 +24,10 @@ public class GameTests
 
     int Ads => Regex.Matches(output.ToString(), "an ad was asked for").Count;
 
-    static T Get<T>(string name) => Engine.objects.Last(g => g.name == name).GetComponent<T>();
+    /// <summary>The scene's object of that name, active or not.</summary>
+    static GameObject Named(string name) => Engine.objects.Last(g => g.name == name);
+
+    static T Get<T>(string name) => Named(name).GetComponent<T>();
 
     static void Click(string name) => Engine.Click(GameObject.Find(name));
 
@@ -134,7 +137,7 @@ public class GameTests
         StartGame();
         Click("Start");
         Engine.Step();
-        var panel = Engine.objects.Last(g => g.name == "CheckConnection");
+        var panel = Named("CheckConnection");
         Click("Ok");
         Engine.Run(1.6f);
         Assert.True(panel.activeSelf);
@@ -152,7 +155,7 @@ public class GameTests
     public void ATapLaunchesTheBallWhichPaysForItsDistanceAndIsReset()
     {
         Load(3);
-        var ball = Engine.objects.Last(g => g.name == "ball");
+        var ball = Named("ball");
         Click("Sensor");
         Engine.Step();
         Assert.True(ball.activeSelf);
