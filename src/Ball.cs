@@ -30,8 +30,9 @@ public class Ball : MonoBehaviour {
     _rigidbody.AddTorque(-torqueVector*power, ForceMode.Impulse);
   }
   public bool Check() {
-    // Exact comparison, so this is true only once the body has fully stopped.
-    if (_rigidbody.velocity == Vector3.zero)
+    // Exact comparison, so this is true only once the body has fully stopped; it must have left its
+    // start too, as a launch's impulse shows in the velocity only after the next physics step.
+    if (_rigidbody.velocity == Vector3.zero && transform.position != startPosition)
       return true;
     return false;
   }

@@ -64,9 +64,10 @@ public class Menu_1 : MonoBehaviour, IPointerClickHandler
     {
         Debug.Log(eventData.pointerCurrentRaycast.gameObject);
         // A click anywhere but on the panel itself closes the panel, and only while it is fully
-        // open.
-        if (!eventData.pointerCurrentRaycast.gameObject.Equals(optionPanel.gameObject) && optionsEnabled)
+        // open and not already sliding.
+        if (!eventData.pointerCurrentRaycast.gameObject.Equals(optionPanel.gameObject) && optionsEnabled && !isWorked)
         {
+            isWorked = true;
             StartCoroutine(CloseOptions());
         }
     }

@@ -149,6 +149,7 @@ namespace UnityEngine
         public static int scene = -1;
         public static bool quit;
         internal static int? pending;
+        static float physicsTime;
 
         public static IEnumerable<GameObject> Active() => objects.ToList().Where(g => g.activeInHierarchy);
         static IEnumerable<MonoBehaviour> Behaviours() => Active().SelectMany(g => g.Behaviours);
@@ -157,6 +158,8 @@ namespace UnityEngine
         public static void Load(int index, bool everything = false)
         {
             pending = null;
+            if (everything)
+                physicsTime = 0;
             foreach (var g in objects.Where(g => everything || !g.Kept).ToList())
             {
                 if (g.activeInHierarchy)
@@ -168,11 +171,11 @@ namespace UnityEngine
             scenes[index]();
         }
 
-        /// <summary>One frame of 0.02 s, in Unity's order.</summary>
+        /// <summary>One frame of Time.deltaTime, in Unity's order; physics steps at a fixed 0.02 s, as often as the frames' time calls for.</summary>
         public static void Step()
         {
             Time.frameCount++;
-            Time.time = Time.frameCount * Time.deltaTime;
+            Time.time += Time.deltaTime;
             foreach (var b in Behaviours().Where(b => !b.awake))
             {
                 b.awake = true;
@@ -184,8 +187,9 @@ namespace UnityEngine
                 b.started = true;
                 b.Send("Start");
             }
-            foreach (var body in Active().Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null))
-                body.Step();
+            for (physicsTime += Time.deltaTime; physicsTime >= Time.fixedDeltaTime; physicsTime -= Time.fixedDeltaTime)
+                foreach (var body in Active().Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null))
+                    body.Step();
             foreach (var b in Behaviours().Where(b => b.started))
                 b.Send("Update");
             foreach (var b in Behaviours())
@@ -216,14 +220,18 @@ namespace UnityEngine
     {
         public float drag, angularDrag = 0.05f;
         public Vector3 velocity, angularVelocity;
+        Vector3 force, torque;
 
-        /// <summary>Impulses on a mass of 1 change the velocities at once.</summary>
-        public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
-        public void AddTorque(Vector3 torque, ForceMode mode) => angularVelocity += torque;
+        /// <summary>Impulses on a mass of 1 change the velocities at the next physics step.</summary>
+        public void AddForce(Vector3 force, ForceMode mode) => this.force += force;
+        public void AddTorque(Vector3 torque, ForceMode mode) => this.torque += torque;
 
         internal void Step()
         {
-            float dt = Time.deltaTime;
+            float dt = Time.fixedDeltaTime;
+            velocity += force;
+            angularVelocity += torque;
+            force = torque = Vector3.zero;
             velocity.y -= 9.81f * dt;
             velocity *= 1 - drag * dt;
             angularVelocity *= 1 - angularDrag * dt;
@@ -312,7 +320,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime => 0.02f;
+        public static float deltaTime { get; set; } = 0.02f;
+        internal const float fixedDeltaTime = 0.02f;
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }

@@ -19,6 +19,7 @@ public class GameTests
         Screen.width = 1920;
         Screen.height = 1080;
         AudioListener.volume = 1;
+        Time.deltaTime = 0.02f;
         Scenes.Register();
     }
 
@@ -179,6 +180,18 @@ public class GameTests
         Click("Sensor");
         Engine.Step();
         Assert.True(ball.activeSelf);
+    }
+
+    [Fact]
+    public void AtMoreFramesThanPhysicsStepsTheBallFliesBeforeItIsScored()
+    {
+        Load(3);
+        // Two frames a physics step: the launch falls on a frame with one, the next frame has none.
+        Time.deltaTime = 0.01f;
+        Engine.Step();
+        Click("Sensor");
+        Engine.Run(11);
+        Assert.True(PlayerPrefs.GetInt("Record") > 100);
     }
 
     [Fact]
