@@ -14,7 +14,7 @@ public class Ball : MonoBehaviour {
     // A missing key reads as 0, so the first run stores the default power of 50.
     if (power == 0) {
       power = 50f;
-      PlayerPrefs.SetFloat("Power", 50f);
+      PlayerPrefs.SetFloat("Power", power);
     }
     startPosition = transform.position;
     // Sideways x is left at zero here and set on each launch.
