@@ -64,11 +64,10 @@ public class Menu_1 : MonoBehaviour, IPointerClickHandler
     {
         Debug.Log(eventData.pointerCurrentRaycast.gameObject);
         // A click anywhere but on the panel itself closes the panel, and only while it is fully
-        // open and not already sliding.
-        if (!eventData.pointerCurrentRaycast.gameObject.Equals(optionPanel.gameObject) && optionsEnabled && !isWorked)
+        // open; Options starts no second close while one is sliding.
+        if (!eventData.pointerCurrentRaycast.gameObject.Equals(optionPanel.gameObject) && optionsEnabled)
         {
-            isWorked = true;
-            StartCoroutine(CloseOptions());
+            Options();
         }
     }
 
